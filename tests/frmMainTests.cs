@@ -7,7 +7,6 @@
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
-using VC7App1;
 using Xunit;
 
 namespace VC7App1.Tests
